@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class Portazo : MonoBehaviour {
+
+	Animator anim;
+	AudioSource audio;
+	int aa = 1;
+
+	// Use this for initialization
+	void Start () {
+		audio = GetComponent<AudioSource>();
+	}
+
+	void Awake () {
+		anim = GetComponent<Animator>();
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+	}
+
+	void OnTriggerEnter(Collider other) {
+		// aa starts at 1 and rises on the first player entry, so the slam, vibration and sound
+		// happen only once.
+		if (other.gameObject.tag == "Player" && aa == 1) {
+			anim.SetTrigger("Player");
+			Handheld.Vibrate();
+			audio.Play();
+			aa = aa + 1;
+			GetComponent<Rigidbody>().isKinematic = false;
+		}
+	}
+}

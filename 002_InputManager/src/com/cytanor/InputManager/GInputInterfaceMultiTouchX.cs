@@ -1,0 +1,131 @@
+using UnityEngine;
+
+namespace com.cytanor.InputManager {
+	/// <summary>
+	/// InputInterface for Touch X by pixels. Provides up to two points of contact, can fall back to internal touch emulation for development simulation.
+	/// </summary>
+	public class GInputInterfaceMultiTouchX : GInputInterfaceMultiTouch, GInputInterface {
+
+		/// <summary>
+		/// Must return true if the input interface is able to answer to InputConfig() type calls
+		/// This interface answers
+		/// </summary>
+		public bool implementsInputConfig(string inputName)
+		{
+			// Marks the instance as the X variant so Get2f uses this class's GetAxis.
+			isGInputInterfaceMultiTouchX = true;
+			return true;
+		}
+		
+		/// <summary>
+		/// Do not use directly, use GInput.setInputConfig(inputName, config) or GIinput.getInputConfig(inputName)
+		/// Standard config management function, if receives a non null newConfigString sets it as config. If nulla returns the current config.
+		/// Merge multiple configs breakable by ";" using an unique convention for concatenation: ((previous config) concat (new config)).
+		/// every config setting is a pair of keyName=keyValue breakable by another ";". Keys are unique per calls in new config.
+		/// Config(...,"all") will return all the current config, Config(...,null) return the subset of standard keys (type,mode,enabled)
+		/// Denied keys as "bypassMode" are filtered to reply interface. Am implementation can return a modified version from requested newConfigString (usefull to change some settings without the instance).
+		/// </summary>
+		public string InputConfig(string inputName, string newConfigString)
+		{
+			isGInputInterfaceMultiTouchX = true;
+			
+			if (newConfigString != null) {
+
+				InputConfig_Pointer_Shared(inputName, newConfigString);
+				InputConfig_PointerX_Shared(inputName, newConfigString);
+				InputConfig_MultiTouch_Shared(inputName, newConfigString);
+				InputConfig_MultiTouchX_Shared(inputName, newConfigString);
+
+			}
+			
+			// Only type, mode and enabled are kept from the stored config, and the fixed type and
+			// mode are merged in front.
+			configString = GInputHelper.configExtract(configString, "type;mode;enabled");
+			string addConfigString = "type=touchx"+";mode="+mode;
+			return GInputHelper.configMerge(addConfigString, configString);
+		}
+		
+		/// <summary>
+		/// Must return true is the input interface is able to answer to GetAxis() type calls
+		/// This interface answers, implements as float range from inputMin to inputMax. Attributes for choosing the axis besides method.
+		/// </summary>
+		public bool implementsGetAxis(string inputName)
+		{
+			isGInputInterfaceMultiTouchX = true;
+			return true;
+		}
+		
+		/// <summary>
+		/// The GetAxis() implementation returns the GInput current value for that axis, if it is its only type.
+		/// Otherwise, you can implement in the same class a subset of standar operations with separated methods as GetiAgainstAxis(), Get2fAgainstAxis(), etc.
+		/// </summary>
+		public float GetAxis(string inputName)	
+		{
+			isGInputInterfaceMultiTouchX = true;
+
+			// Polls closer together than timeThreshold return the cached value without sampling
+			// touches.
+			if (Time.time - lastTime > timeThreshold) {
+				lastTime = Time.time;
+
+			} else {
+				return lastPos * lastPosMultiplier;
+			}
+			
+			// Registers on first use under this axis name; later calls return early.
+			this.registerInstance(inputName, true);
+			GInputInterfaceMultiTouch.analyzeInputTouches();
+			
+			if (isActive)  {
+				
+				// The screen x is mapped linearly onto inputMin..inputMax, e.g. x=270 on a
+				// 1080-wide screen with a range of -1..1 gives -0.5.
+				float moveValue = inputMin + (inputMax - inputMin) * fingerPosition.x/Screen.width;
+
+				// The first active poll after a release stores the reference position before any
+				// movement is applied.
+				if (!wasActive) {
+					this.setBegin(moveValue, true);
+				}
+				
+				if (startedInsideArea) {
+					this.shared_setMove(moveValue, true);
+				} else {
+					this.setEnd();
+				}
+				wasActive = true;
+			} else {
+				this.setEnd();
+			}
+			
+			// The clamp is applied on both the active and the released path.
+			this.shared_applyClamp();
+			
+			return lastPos * lastPosMultiplier;
+		}
+
+
+		/// <sumary>
+		/// Reset actual touch conditions for new introductions, after release or at start
+		/// </sumary>
+		protected void setBegin(float pos, bool horizontal) {
+			// touchDown
+			
+			lastReferencePos = pos;
+			// setBegin always sets this flag, so the setEnd branch in GetAxis is only reached if
+			// base code clears it.
+			startedInsideArea = true;
+		}
+		
+		protected void setEnd() {
+			// touchUp
+			
+			if (zeroWhenReleased) {
+				// Without zeroWhenReleased the last value is held after the finger lifts.
+				lastPos = 0;
+			}
+			wasActive = false;
+		}
+		
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+namespace com.cytanor.InputManager
+{
+	/// <summary>
+	/// Empty slot for a user-defined input type; all behaviour comes from GInputInterfaceBase.
+	/// </summary>
+	public class GInputInterfaceUser4 : GInputInterfaceBase, GInputInterface
+	{
+	}
+}
