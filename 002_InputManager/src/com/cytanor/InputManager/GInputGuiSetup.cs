@@ -151,7 +151,7 @@ namespace com.cytanor.InputManager
 
 		/// <summary>
 		/// Projects all eight corners of the bounds and keeps the smallest and largest screen
-		/// coordinates. The result is in screen pixels, not 0..1 screen fractions.
+		/// coordinates. The result is in 0..1 screen fractions, as the interfaces' areas are.
 		/// </summary>
 		private Rect boundsToRect(Bounds bounds)
 		{
@@ -177,7 +177,7 @@ namespace com.cytanor.InputManager
 				vector = Vector2.Min(vector, rhs);
 				vector2 = Vector2.Max(vector2, rhs);
 			}
-			return new Rect(vector.x, vector.y, vector2.x - vector.x, vector2.y - vector.y);
+			return new Rect(vector.x / (float)Screen.width, vector.y / (float)Screen.height, (vector2.x - vector.x) / (float)Screen.width, (vector2.y - vector.y) / (float)Screen.height);
 		}
 
 		/// <summary>
