@@ -4,11 +4,6 @@ using com.cytanor.InputManager;
 
 public class ExampleTests : SceneTest
 {
-	private static GameObject Find(string name)
-	{
-		return GameObject.scene.Find(o => o.name == name);
-	}
-
 	[Fact]
 	public void FirstPersonLooksWalksJumpsAndFires()
 	{

@@ -3,20 +3,16 @@ using Xunit;
 
 public class GameScriptsTests : SceneTest
 {
-	private GameObject Hand()
+	public GameScriptsTests()
 	{
-		GameObject hand = new GameObject("hand");
-		hand.AddComponent<Animator>();
-		hand.AddComponent<Collider>();
-		hand.AddComponent<MANO>();
+		Scenes.Build("game", false);
 		Frames(1);
-		return hand;
 	}
 
 	[Fact]
 	public void HandReactsToContactsAndFourTouches()
 	{
-		GameObject hand = Hand();
+		GameObject hand = Find("hand");
 		MANO mano = hand.GetComponent<MANO>();
 		mano.fincontacto = false;
 
@@ -49,7 +45,7 @@ public class GameScriptsTests : SceneTest
 	[InlineData("miedo", "miedo")]
 	public void EachTagFiresItsTrigger(string tag, string trigger)
 	{
-		Hand().SendMessage("OnTriggerEnter", Contact(tag));
+		Find("hand").SendMessage("OnTriggerEnter", Contact(tag));
 
 		Assert.Equal("[hand] animator trigger " + trigger, Printed.Trim());
 	}
@@ -57,8 +53,7 @@ public class GameScriptsTests : SceneTest
 	[Fact]
 	public void DoorAndFewerThanFourTouchesFireNothing()
 	{
-		GameObject hand = Hand();
-		hand.SendMessage("OnTriggerEnter", Contact("puerta"));
+		Find("hand").SendMessage("OnTriggerEnter", Contact("puerta"));
 		for (int i = 0; i < 3; i++)
 		{ Input.SetTouch(i, 10f * i, 10f); }
 		Frames(1);
@@ -69,14 +64,7 @@ public class GameScriptsTests : SceneTest
 	[Fact]
 	public void DoorSlamsOnceForThePlayer()
 	{
-		GameObject door = new GameObject("door");
-		door.AddComponent<Animator>();
-		door.AddComponent<AudioSource>();
-		door.AddComponent<Rigidbody>().isKinematic = true;
-		door.AddComponent<Collider>();
-		door.AddComponent<Portazo>();
-		Frames(1);
-
+		GameObject door = Find("door");
 		door.SendMessage("OnTriggerEnter", Contact("enemy"));
 		Assert.True(door.GetComponent<Rigidbody>().isKinematic);
 		door.SendMessage("OnTriggerEnter", Contact("Player"));
@@ -91,15 +79,9 @@ public class GameScriptsTests : SceneTest
 	[Fact]
 	public void ShareClickCallsThePlugin()
 	{
-		GameObject share = new GameObject("share");
-		share.AddComponent<Collider>();
-		Share button = share.AddComponent<Share>();
-		button.title = "Title";
-		button.content = "Some content";
-		Frames(1);
-
+		GameObject share = Find("share");
 		share.SendMessage("OnMouseDown");
 
-		Assert.Equal("AndroidJavaClass com.ari.tool.UnityAndroidTool.share(\"Title\", \"\", \"Some content\")", Printed.Trim());
+		Assert.Equal("AndroidJavaClass com.ari.tool.UnityAndroidTool.share(\"My score\", \"\", \"I reached the door!\")", Printed.Trim());
 	}
 }

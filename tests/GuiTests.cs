@@ -12,27 +12,18 @@ public class GuiSetupTests : SceneTest
 	[Fact]
 	public void SetupRegistersAPadOverItsAreaAndHidesIt()
 	{
-		GameObject pad = new GameObject("pad");
-		GInputGuiSetup setup = pad.AddComponent<GInputGuiSetup>();
-		setup.deviceType = GInputGuiSetup.DeviceType.multitouch;
-		setup.deviceMode = GInputGuiSetup.DeviceMode.vjoystick_relative_center_with_gestures;
-		setup.createButton = true;
-		setup.deviceName = "Left";
-		setup.manualArea = true;
-		setup.manualAreaRect = new Rect(0f, 0.2f, 0.5f, 0.5f);
-		GameObject knob = new GameObject("knob");
-		knob.transform.parent = pad.transform;
-		knob.AddComponent<GUITexture>();
-		GInputGuiTexture texture = knob.AddComponent<GInputGuiTexture>();
+		Scenes.Build("touch", false);
 		Frames(1);
+		GameObject pad = Find("leftpad");
+		GInputGuiTexture texture = Find("leftknob").GetComponent<GInputGuiTexture>();
 
 		Assert.IsType<GInputInterfaceMultiTouchX>(GInput.getInterface("LeftX"));
 		Assert.IsType<GInputInterfaceMultiTouchY>(GInput.getInterface("LeftY"));
 		Assert.IsType<GInputInterfaceGesture>(GInput.getInterface("LeftGestures"));
 		Assert.IsType<GInputInterfaceButton>(GInput.getInterface("Left"));
-		Assert.Equal(0.1f, Value("LeftY", "miny"), 4);
-		Assert.Equal(0.8f, Value("LeftY", "maxy"), 4);
-		Assert.Equal(0.6f, Value("LeftX", "maxx"), 4);
+		Assert.Equal(0f, Value("LeftY", "minx"), 4);
+		Assert.Equal(0.6f, Value("LeftY", "maxx"), 4);
+		Assert.Equal(1f, Value("LeftX", "maxy"), 4);
 		Assert.Equal("LeftX", texture.axisXName);
 		Assert.Equal("LeftY", texture.axisYName);
 
@@ -43,6 +34,7 @@ public class GuiSetupTests : SceneTest
 		Assert.True(GInputGuiSetup.hideAll());
 		Assert.False(GInputGuiSetup.hideAll());
 		Assert.False(pad.activeSelf);
+		Assert.False(Find("rightpad").activeSelf);
 		Assert.True(GInputGuiSetup.showAll());
 		Assert.True(pad.activeSelf);
 	}

@@ -63,6 +63,11 @@ public abstract class SceneTest : IDisposable
 		return Regex.Matches(Printed, Regex.Escape(text)).Count;
 	}
 
+	protected static GameObject Find(string name)
+	{
+		return GameObject.scene.Find(o => o.name == name);
+	}
+
 	protected static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++)

@@ -91,15 +91,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Only the engine's default axes are set up; any other name throws, as the engine does. A
-		/// held button of that name reads 1 until the axis is set.
+		/// Only the engine's default axes are set up; any other name throws, as the engine does.
 		/// </summary>
 		public static float GetAxis(string name)
 		{
 			if (Array.IndexOf(defaultAxes, name) < 0)
 			{ throw new ArgumentException("Input Axis " + name + " is not setup."); }
 			float value;
-			return axes.TryGetValue(name, out value) ? value : (held.Contains(name) ? 1f : 0f);
+			return axes.TryGetValue(name, out value) ? value : 0f;
 		}
 
 		public static Touch[] touches
