@@ -137,10 +137,7 @@ public class EmulatorTests : SceneTest
 	private static void Click(string button, float x, float y)
 	{
 		Input.mousePosition = new Vector3(x, y, 0f);
-		Input.Hold(button, true);
-		Frames(1);
-		Input.Hold(button, false);
-		Frames(1);
+		Press(button);
 	}
 
 	[Fact]

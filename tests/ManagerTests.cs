@@ -76,14 +76,6 @@ public class ManagerTests : SceneTest
 		Assert.Equal("Late", manager.registeredInterfaces[0].interfaceName);
 	}
 
-	private static void Press(string key)
-	{
-		Input.Hold(key, true);
-		Frames(1);
-		Input.Hold(key, false);
-		Frames(1);
-	}
-
 	[Fact]
 	public void InputScanWritesTheDetectedSource()
 	{

@@ -75,6 +75,17 @@ public abstract class SceneTest : IDisposable
 	}
 
 	/// <summary>
+	/// Holds a key or a button for a frame, then lets it go for a frame.
+	/// </summary>
+	protected static void Press(string key)
+	{
+		Input.Hold(key, true);
+		Frames(1);
+		Input.Hold(key, false);
+		Frames(1);
+	}
+
+	/// <summary>
 	/// The collider of an object tagged as given, for OnTriggerEnter.
 	/// </summary>
 	protected static Collider Contact(string tag)
