@@ -13,7 +13,7 @@ public class GInputTests : SceneTest
 		Assert.True(GInputManager.registerInterface("Pad", "com.cytanor.InputManager.GInputInterfacePointerX"));
 		Assert.True(GInputManager.registerInterface("Virtual", "VirtualInterfaceExample", "user1=a"));
 		Assert.True(GInputManager.registerInterface("Test", "Tests:Probe"));
-		Assert.True(GInputManager.registerInterface("Menu", new GInputInterfaceUser0(), "flags=menu, pause"));
+		Assert.True(GInputManager.registerInterface("Menu", new GInputInterfaceUser0(), "flags=menu, pause, fast:true, slow:false"));
 
 		Assert.IsType<GInputInterfaceAxis>(GInputManager.getInterface("Look"));
 		Assert.IsType<Probe>(GInputManager.getInterfaceInstance("Test"));
@@ -22,6 +22,8 @@ public class GInputTests : SceneTest
 		Assert.Equal("user1=b", GInputManager.configInterface("Virtual", "user1=b"));
 		Assert.True(GInputManager.hasFlag("Menu", "pause"));
 		Assert.False(GInputManager.hasFlag("Jump", "pause"));
+		Assert.True(GInputManager.hasFlag("Menu", "fast"));
+		Assert.False(GInputManager.hasFlag("Menu", "slow"));
 
 		Assert.Equal("Jump", GInputManager.firstInterfaceName("source1 , type"));
 		Assert.Equal("Look", GInputManager.nextInterfaceName("source1 , type"));

@@ -856,7 +856,7 @@ public class GInputManager : MonoBehaviour
 	{
 		string flags = GInputHelper.configGetValueString(configInterface(interfaceName), "flags", null);
 
-		return GInputHelper.configHasSubValue(flags, flagName, ',');
+		return GInputHelper.configHasSubValue(flags, flagName, ',') || GInputHelper.configHasSubValue(flags, flagName + ":true", ',');
 	}
 
 	/// <summary>
