@@ -171,7 +171,14 @@ public class EmulatorTests : SceneTest
 		Finger("finger2", 0.2f);
 		Frames(1);
 
-		Click("mouse 1", 160f, 300f);
+		Input.mousePosition = new Vector3(160f, 300f, 0f);
+		Input.Hold("mouse 1", true);
+		Frames(1);
+		Assert.Equal(TouchPhase.Began, GInputMultiTouchEmulator.GetTouch(0).phase);
+		Input.Hold("mouse 1", false);
+		Input.mousePosition = new Vector3(400f, 300f, 0f);
+		Frames(1);
+		Assert.Equal(TouchPhase.Stationary, GInputMultiTouchEmulator.GetTouch(0).phase);
 		Click("mouse 1", 80f, 300f);
 		Assert.Equal(new Vector2(160f, 300f), GInputMultiTouchEmulator.GetTouch(0).position);
 		Assert.Equal(1, GInputMultiTouchEmulator.GetTouch(1).fingerId);
@@ -193,6 +200,8 @@ public class EmulatorTests : SceneTest
 		Frames(1);
 
 		Assert.Equal(new Vector2(400f, 300f), GInputMultiTouchEmulator.GetTouch(0).position);
+		Assert.Equal(TouchPhase.Began, GInputMultiTouchEmulator.GetTouch(0).phase);
+		Assert.Equal(Vector2.zero, GInputMultiTouchEmulator.GetTouch(0).deltaPosition);
 		Input.Hold("mouse 0", false);
 		Frames(2);
 		Assert.Equal(0, GInputMultiTouchEmulator.touchCount);
@@ -244,7 +253,7 @@ public class EmulatorLogTests : SceneTest
 		log.AddComponent<GInputMultiTouchEmulatorLog>();
 		Frames(2);
 
-		Assert.StartsWith("Multi-Touch Enabled: True, Touch Count: 1\nTouch #0: id: 0, phase: Canceled, position: (80.0, 300.0)", log.GetComponent<GUIText>().text);
+		Assert.StartsWith("Multi-Touch Enabled: True, Touch Count: 1\nTouch #0: id: 0, phase: Began, position: (80.0, 300.0), tapCount: 0, deltaPosition: (0.0, 0.0)", log.GetComponent<GUIText>().text);
 		Assert.Equal(new Vector3(0f, 1f, 0f).ToString(), log.transform.position.ToString());
 
 		log.GetComponent<GInputMultiTouchEmulatorLog>().useEmulator = false;

@@ -31,6 +31,7 @@ public class HelperTests
 		Assert.Equal(-1, GInputHelper.ToSign("Negative"));
 		Assert.Equal(string.Empty, GInputHelper.signToString(0));
 		Assert.Equal("a=1;b", GInputHelper.configSetValueString("a=1", "b", string.Empty));
+		Assert.Equal("1", GInputHelper.configGetValueString(GInputHelper.configSetValueString(null, "a", "1"), "a"));
 	}
 
 	[Fact]

@@ -31,7 +31,7 @@ public class AxisTests : SceneTest
 		GInputInterfaceAxis axis = new GInputInterfaceAxis();
 		string config = axis.InputConfig("A", "source=key:a;source1=unity:0.5*Horizontal;sourcesensivity=3;clamp=-;clamp1=+;dead1=0.1;dead=0.2;filter=0.5;min=-2");
 
-		Assert.Equal("type=axis;source1=unity:0.5*Horizontal;clamp1=+;dead1=0.2;absolute1=False;absolute2=False;absolute3=False;min=-2;filter=0.5", config);
+		Assert.Equal("type=axis;source1=unity:0.5*Horizontal;clamp1=+;dead1=0.1;absolute1=False;absolute2=False;absolute3=False;min=-2;filter=0.5", config);
 		Assert.Equal(config, new GInputInterfaceAxis().InputConfig("B", config));
 	}
 
@@ -133,7 +133,7 @@ public class PointerTests : SceneTest
 	[Fact]
 	public void PointerFollowsADragFromWhereThePressBegan()
 	{
-		GInput.registerInterface("PX", new GInputInterfacePointerX(), "mult=1");
+		GInput.registerInterface("PX", new GInputInterfacePointerX(), "mult=1;enabled=false");
 		GInput.registerInterface("PY", new GInputInterfacePointerY(), "mult=1");
 		Input.Hold("mouse 0", true);
 
@@ -143,7 +143,7 @@ public class PointerTests : SceneTest
 		Assert.Equal(0.3f, At("PY", 480f, 390f), 4);
 		Input.Hold("mouse 0", false);
 		Assert.Equal(0f, At("PX", 480f, 390f));
-		Assert.Equal("type=pointerx;mode=0;mult=1", GInput.configInterface("PX", null));
+		Assert.Equal("type=pointerx;mode=0;mult=1;enabled=false", GInput.configInterface("PX", null));
 	}
 
 	[Fact]
@@ -300,6 +300,8 @@ public class GestureTests : SceneTest
 	[Fact]
 	public void TwoFingersGiveScaleDeltasWhileBothAreDown()
 	{
+		GInput.registerInterface("Early", new GInputInterfaceGesture(), "source=MX");
+		Assert.False(GInput.GetButton("Early"));
 		GInput.registerInterface("MX", new GInputInterfaceMultiTouchX(), "gestures=1");
 		GInput.registerInterface("Pinch", new GInputInterfaceGesture(), "source=MX;axis=3");
 		Later("MX");

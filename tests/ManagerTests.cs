@@ -151,7 +151,7 @@ public class ManagerTests : SceneTest
 		GInputManager.startInputScan("Shoot", "source", 0.15f);
 		Assert.False(GInputManager.scanUpdate(0.1f));
 		Assert.True(GInputManager.scanEnabled);
-		Assert.False(GInputManager.scanUpdate(0.1f));
+		Assert.True(GInputManager.scanUpdate(0.1f));
 		Assert.False(GInputManager.scanEnabled);
 		Assert.Equal("type=button;source1=key:f", GInputManager.configInterface("Shoot"));
 	}
@@ -172,13 +172,16 @@ public class ManagerTests : SceneTest
 		Press("escape");
 		Assert.False(GInputMenu.menuOpened);
 		Assert.True(GInputMenu.menuClosedByKey);
-		GInputManager.lockCursorManager(true);
+		Assert.False(GInputManager.lockCursorManager(true));
+		Assert.False(Screen.lockCursor);
 		Assert.DoesNotContain("relocking", Printed);
 
 		Input.Hold("mouse 0", true);
 		Assert.True(GInputManager.lockCursorManager(true));
 		Assert.False(GInputMenu.menuClosedByKey);
 		Assert.Contains("lockCursorManager: relocking cursor...", Printed);
+		Assert.False(GInputManager.lockCursorManager(false));
+		Assert.False(Screen.lockCursor);
 	}
 
 	[Fact]

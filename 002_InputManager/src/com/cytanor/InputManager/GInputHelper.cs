@@ -301,11 +301,11 @@ namespace com.cytanor.InputManager
 		
 		/// <summary>
 		/// Every pair with this key is rewritten; an empty valueValue writes the bare key, which
-		/// reads back as on. An absent key is appended after a ';'.
+		/// reads back as on. An absent key is appended after a ';'. A null config counts as empty.
 		/// </summary>
 		public static string configSetValueString(string configString, string valueName, string valueValue)
 		{
-			string[] configPairs = configGetPairs(configString);
+			string[] configPairs = configGetPairs(configString ?? "");
 			string[] configKeyValue;
 			bool found = false;
 

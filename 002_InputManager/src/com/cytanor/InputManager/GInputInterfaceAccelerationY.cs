@@ -16,7 +16,7 @@ namespace com.cytanor.InputManager
 		{
 			InputConfig_Acceleration_Shared(inputName, newConfigString);
 
-			configString = GInputHelper.configExtract(configString, "type;mode;enabled");
+			configString = GInputHelper.configExtract(configString, "type;mode");
 
 			return GInputHelper.configMerge("type=accely;mode=" + mode, configString);
 		}

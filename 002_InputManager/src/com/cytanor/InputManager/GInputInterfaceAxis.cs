@@ -187,13 +187,13 @@ namespace com.cytanor.InputManager
                 // "source1sensivity" overrides it, and the value falls back to 1 only when neither
                 // key is present.
                 this.sourceSensivity = GInputHelper.configGetValueFloat(newConfigString, sourceColumn + "1sensivity", this.sourceSensivity);
-                // Later reads override earlier ones, so the order of precedence is dead, then
-                // sourcedead, then dead1, then source1dead. For example "dead1=0.1;dead=0.2" gives
-                // 0.2.
-                this.sourceDead = GInputHelper.configGetValueFloat(newConfigString, sourceColumn + "1dead", 0.000f);
-                this.sourceDead = GInputHelper.configGetValueFloat(newConfigString, "dead1", this.sourceDead);
-                this.sourceDead = GInputHelper.configGetValueFloat(newConfigString, sourceColumn + "dead", this.sourceDead);
+                // Later reads override earlier ones, so the order of precedence is dead1, then
+                // source1dead, then dead, then sourcedead. For example "dead1=0.1;dead=0.2" gives
+                // 0.1.
+                this.sourceDead = GInputHelper.configGetValueFloat(newConfigString, sourceColumn + "dead", 0.000f);
                 this.sourceDead = GInputHelper.configGetValueFloat(newConfigString, "dead", this.sourceDead);
+                this.sourceDead = GInputHelper.configGetValueFloat(newConfigString, sourceColumn + "1dead", this.sourceDead);
+                this.sourceDead = GInputHelper.configGetValueFloat(newConfigString, "dead1", this.sourceDead);
 
                 // These run after the unnumbered clamp reads, so "source1clamp" and then "clamp1"
                 // have the last word.
@@ -290,7 +290,7 @@ namespace com.cytanor.InputManager
 
                 // For kit inputs, the linked input's own config decides whether this source acts
                 // as absolute. If that config is not found, the flag keeps its value from an
-                // earlier call.
+                // earlier call. Unity and key sources are never absolute.
                 if (this.sourceType == 0)
                 {
                     // update the absolute state with information from the linked input
@@ -311,6 +311,8 @@ namespace com.cytanor.InputManager
                         }
                     }
                 }
+                else
+                    this.sourceAbsolute = false;
 
                 if (source2 != null)
                 {
@@ -359,6 +361,8 @@ namespace com.cytanor.InputManager
                             }
                         }
                     }
+                    else
+                        this.source2Absolute = false;
                 }
 
                 if (source3 != null)
@@ -408,6 +412,8 @@ namespace com.cytanor.InputManager
                             }
                         }
                     }
+                    else
+                        this.source3Absolute = false;
                 }
 
                 // The raw config is kept so that a later call with null can rebuild the output

@@ -70,7 +70,7 @@ namespace com.cytanor.InputManager
             }
 
             // return result:
-            configString = GInputHelper.configExtract(configString, "type;mode;enabled");
+            configString = GInputHelper.configExtract(configString, "type;mode");
             string returnValue =
                 "type=gesture" +
                 ";mode=" + mode;
@@ -86,8 +86,9 @@ namespace com.cytanor.InputManager
 
         public bool GetButton(string inputName)
         {
-            // True only while both fingers report non-negative ids.
-            return ((sourceDevice.Geti(source, FirstFingerTouch) >= 0) && (sourceDevice.Geti(source, SecondFingerTouch) >= 0));
+            // True only while both fingers report non-negative ids; false while no source device is
+            // resolved.
+            return (sourceDevice != null) && ((sourceDevice.Geti(source, FirstFingerTouch) >= 0) && (sourceDevice.Geti(source, SecondFingerTouch) >= 0));
         }
 
 

@@ -472,7 +472,9 @@ namespace com.cytanor.InputManager {
 						// When the primary finger lifts while a second finger is down, the second
 						// finger becomes primary, so the control stays active.
 						instances[inputFingerIds[fingerId]].fingerId = instances[inputFingerIds[fingerId]].finger1Id = instances[inputFingerIds[fingerId]].finger2Id;
+						instances[inputFingerIds[fingerId]].fingerPosition = instances[inputFingerIds[fingerId]].finger1Position = instances[inputFingerIds[fingerId]].finger2Position;
 						instances[inputFingerIds[fingerId]].finger2Id = -1;
+						instances[inputFingerIds[fingerId]].isActive = true;
 						had = true;
 					}
 					
@@ -491,6 +493,8 @@ namespace com.cytanor.InputManager {
 						instances[inputFingerIds[fingerId]].touchPair.fingerId = instances[inputFingerIds[fingerId]].fingerId;
 						instances[inputFingerIds[fingerId]].touchPair.finger1Id = instances[inputFingerIds[fingerId]].finger1Id;
 						instances[inputFingerIds[fingerId]].touchPair.finger2Id = instances[inputFingerIds[fingerId]].finger2Id;
+						instances[inputFingerIds[fingerId]].touchPair.fingerPosition = instances[inputFingerIds[fingerId]].fingerPosition;
+						instances[inputFingerIds[fingerId]].touchPair.finger1Position = instances[inputFingerIds[fingerId]].finger1Position;
 					}
 					
 				}

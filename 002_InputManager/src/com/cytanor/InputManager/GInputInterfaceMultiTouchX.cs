@@ -38,9 +38,9 @@ namespace com.cytanor.InputManager {
 
 			}
 			
-			// Only type, mode and enabled are kept from the stored config, and the fixed type and
-			// mode are merged in front.
-			configString = GInputHelper.configExtract(configString, "type;mode;enabled");
+			// The stored type and mode are dropped and the fixed ones merged in front; the other
+			// keys, enabled among them, are kept.
+			configString = GInputHelper.configExtract(configString, "type;mode");
 			string addConfigString = "type=touchx"+";mode="+mode;
 			return GInputHelper.configMerge(addConfigString, configString);
 		}

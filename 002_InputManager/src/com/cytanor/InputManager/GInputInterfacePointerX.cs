@@ -48,7 +48,7 @@ namespace com.cytanor.InputManager
 			
 			// Keeps the stored config minus the keys regenerated below, so type and mode are not
 			// duplicated in the merge.
-			configString = GInputHelper.configExtract(configString, "type;mode;enabled");
+			configString = GInputHelper.configExtract(configString, "type;mode");
 			
 			string tempConfigString;
 			tempConfigString = "type=pointerx;mode="+mode;

@@ -45,7 +45,7 @@ namespace com.cytanor.InputManager
 				InputConfig_PointerY_Shared(inputName, newConfigString);
 			}
 			
-			configString = GInputHelper.configExtract(configString, "type;mode;enabled");
+			configString = GInputHelper.configExtract(configString, "type;mode");
 			
 			string tempConfigString;
 			tempConfigString = "type=pointery;mode="+mode;

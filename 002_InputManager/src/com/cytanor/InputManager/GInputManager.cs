@@ -537,7 +537,7 @@ public class GInputManager : MonoBehaviour
 
 					scanInitialDelay = scanInitialDelayDefault;
 
-					return false;
+					return true;
 				}
 			}
 		}
@@ -1506,10 +1506,11 @@ public class GInputManager : MonoBehaviour
 
 	public static bool lockCursorManager(bool lockCursor)
 	{
-		// While the menu is open, the cursor is released. While it is closed and locking is
-		// allowed, the cursor is locked. cursorLocked mirrors the last value written here, so each
-		// change is applied and logged once.
-		if (GInputMenu.menuOpened && GInputMenu.menuOpened)
+		// While the menu is open, or the caller asks for no lock, the cursor is released. While it
+		// is closed and locking is allowed, the cursor is locked, unless the menu was closed with a
+		// key. cursorLocked mirrors the last value written here, so each change is applied and
+		// logged once.
+		if (!lockCursor || GInputMenu.menuOpened)
 		{
 			if (cursorLocked)
 			{
@@ -1518,7 +1519,7 @@ public class GInputManager : MonoBehaviour
 				Screen.lockCursor = cursorLocked = false;
 			}
 		}
-		else if (GInputMenu.allowLockMouse)
+		else if (GInputMenu.allowLockMouse && !GInputMenu.menuClosedByKey)
 		{
 			if (! cursorLocked)
 			{
@@ -1532,7 +1533,7 @@ public class GInputManager : MonoBehaviour
 		// menuClosedByKey is cleared only then.
 		if (GInputMenu.menuClosedByKey)
 		{
-			if (!GInputMenu.menuOpened || !GInputMenu.menuOpened)
+			if (lockCursor && !GInputMenu.menuOpened)
 			{
 				if (GInputMenu.allowLockMouse)
 				{

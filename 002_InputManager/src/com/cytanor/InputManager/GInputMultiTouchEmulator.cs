@@ -251,6 +251,9 @@ namespace com.cytanor.InputManager {
 						// lastTouch others, one is always free.
 						if (touchesInstances[i].touchId<0)
 						{
+							// A newly enabled touch begins where it stands, with no delta.
+							touchesInstances[i].phase = TouchPhase.Began;
+							touchesInstances[i].position = new Vector2(Mathf.RoundToInt(touchesInstances[i].transform.position.x * Screen.width),Mathf.RoundToInt(touchesInstances[i].transform.position.y * Screen.height));
 							bool found = false;
 							for (int j=0;j<=lastTouch;j++)
 							{
@@ -313,6 +316,8 @@ namespace com.cytanor.InputManager {
 						// last pass.
 						if ((touches[touchCount].phase == TouchPhase.Stationary) && touches[touchCount].deltaPosition.magnitude > 0.001f)
 							touches[touchCount].phase = TouchPhase.Moved;
+						// Began is reported on one pass only; later passes give Stationary or Moved.
+						touchesInstances[j].phase = TouchPhase.Stationary;
 						touchCount++;
 					}
 			}
