@@ -251,9 +251,8 @@ namespace com.cytanor.InputManager {
 						// lastTouch others, one is always free.
 						if (touchesInstances[i].touchId<0)
 						{
-							// A newly enabled touch begins where it stands, with no delta.
+							// A newly enabled touch begins.
 							touchesInstances[i].phase = TouchPhase.Began;
-							touchesInstances[i].position = new Vector2(Mathf.RoundToInt(touchesInstances[i].transform.position.x * Screen.width),Mathf.RoundToInt(touchesInstances[i].transform.position.y * Screen.height));
 							bool found = false;
 							for (int j=0;j<=lastTouch;j++)
 							{
@@ -312,6 +311,9 @@ namespace com.cytanor.InputManager {
 						touches[touchCount].deltaTime = deltaTime;
 						touches[touchCount].tapCount = 0;
 						touches[touchCount].phase = touchesInstances[j].phase;
+						// A touch that begins has moved nowhere yet.
+						if (touches[touchCount].phase == TouchPhase.Began)
+							touches[touchCount].deltaPosition = Vector2.zero;
 						// Stationary becomes Moved when the rounded position changed since the
 						// last pass.
 						if ((touches[touchCount].phase == TouchPhase.Stationary) && touches[touchCount].deltaPosition.magnitude > 0.001f)
