@@ -1,4 +1,3 @@
-using com.cytanor.InputManager;
 using System;
 using UnityEngine;
 
@@ -90,7 +89,7 @@ namespace com.cytanor.InputManager
 			GInputGuiSetup.allGInputGuiSetup_lastStatus = true;
 			if (GInputGuiSetup.allGInputGuiSetup != null)
 			{
-				for (int i = 0; i < 100; i++)
+				for (int i = 0; i < GInputGuiSetup.ALL_GINPUT_GUI_SETUP_COUNT; i++)
 				{
 					if (GInputGuiSetup.allGInputGuiSetup[i] != null)
 					{
@@ -116,8 +115,8 @@ namespace com.cytanor.InputManager
 			GInputGuiSetup.allGInputGuiSetup_lastStatus = false;
 			if (GInputGuiSetup.allGInputGuiSetup == null)
 			{
-				GInputGuiSetup.allGInputGuiSetup = new GInputGuiSetup[100];
-				for (int i = 0; i < 100; i++)
+				GInputGuiSetup.allGInputGuiSetup = new GInputGuiSetup[GInputGuiSetup.ALL_GINPUT_GUI_SETUP_COUNT];
+				for (int i = 0; i < GInputGuiSetup.ALL_GINPUT_GUI_SETUP_COUNT; i++)
 				{
 					GInputGuiSetup.allGInputGuiSetup[i] = null;
 				}
@@ -126,21 +125,21 @@ namespace com.cytanor.InputManager
 			{
 				// Clears entries from an earlier hide so showAll does not re-enable objects that
 				// are no longer in the list.
-				for (int j = 0; j < 100; j++)
+				for (int j = 0; j < GInputGuiSetup.ALL_GINPUT_GUI_SETUP_COUNT; j++)
 				{
 					GInputGuiSetup.allGInputGuiSetup[j] = null;
 				}
-				GameObject[] array = (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
-				if (array != null)
+				GameObject[] gameObjects = (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
+				if (gameObjects != null)
 				{
-					int num = 0;
-					for (int k = 0; k < array.Length; k++)
+					int count = 0;
+					for (int k = 0; k < gameObjects.Length; k++)
 					{
-						if (array[k] != null && array[k].GetComponent<GInputGuiSetup>() != null && num < 100)
+						if (gameObjects[k] != null && gameObjects[k].GetComponent<GInputGuiSetup>() != null && count < GInputGuiSetup.ALL_GINPUT_GUI_SETUP_COUNT)
 						{
-							GInputGuiSetup.allGInputGuiSetup[num] = array[k].GetComponent<GInputGuiSetup>();
-							GInputGuiSetup.allGInputGuiSetup[num].gameObject.SetActive(false);
-							num++;
+							GInputGuiSetup.allGInputGuiSetup[count] = gameObjects[k].GetComponent<GInputGuiSetup>();
+							GInputGuiSetup.allGInputGuiSetup[count].gameObject.SetActive(false);
+							count++;
 						}
 					}
 				}
@@ -157,7 +156,7 @@ namespace com.cytanor.InputManager
 		{
 			Vector3 center = bounds.center;
 			Vector3 extents = bounds.extents;
-			Vector2[] array = new Vector2[]
+			Vector2[] corners = new Vector2[]
 			{
 				this.useCamera.WorldToScreenPoint(new Vector3(center.x - extents.x, center.y - extents.y, center.z - extents.z)),
 				this.useCamera.WorldToScreenPoint(new Vector3(center.x + extents.x, center.y - extents.y, center.z - extents.z)),
@@ -168,16 +167,14 @@ namespace com.cytanor.InputManager
 				this.useCamera.WorldToScreenPoint(new Vector3(center.x - extents.x, center.y + extents.y, center.z + extents.z)),
 				this.useCamera.WorldToScreenPoint(new Vector3(center.x + extents.x, center.y + extents.y, center.z + extents.z))
 			};
-			Vector2 vector = array[0];
-			Vector2 vector2 = array[0];
-			Vector2[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			Vector2 min = corners[0];
+			Vector2 max = corners[0];
+			foreach (Vector2 corner in corners)
 			{
-				Vector2 rhs = array2[i];
-				vector = Vector2.Min(vector, rhs);
-				vector2 = Vector2.Max(vector2, rhs);
+				min = Vector2.Min(min, corner);
+				max = Vector2.Max(max, corner);
 			}
-			return new Rect(vector.x / (float)Screen.width, vector.y / (float)Screen.height, (vector2.x - vector.x) / (float)Screen.width, (vector2.y - vector.y) / (float)Screen.height);
+			return new Rect(min.x / Screen.width, min.y / Screen.height, (max.x - min.x) / Screen.width, (max.y - min.y) / Screen.height);
 		}
 
 		/// <summary>
@@ -222,25 +219,25 @@ namespace com.cytanor.InputManager
 			int mode = 0;
 			int gesturemode = 0;
 			int resetmode = 0;
-			Renderer component = base.gameObject.GetComponent<Renderer>();
-			if (component != null && this.useCamera == null)
+			Renderer renderer = base.gameObject.GetComponent<Renderer>();
+			if (renderer != null && this.useCamera == null)
 			{
 				this.useCamera = Camera.main;
 			}
-			if (component != null && this.useCamera != null)
+			if (renderer != null && this.useCamera != null)
 			{
-				rect = this.boundsToRect(component.bounds);
+				rect = this.boundsToRect(renderer.bounds);
 			}
-			GUITexture component2 = base.gameObject.GetComponent<GUITexture>();
-			if (component2 != null)
+			GUITexture guiTexture = base.gameObject.GetComponent<GUITexture>();
+			if (guiTexture != null)
 			{
 				// GetScreenRect is in pixels. Dividing by the screen size gives fractions: a 200
 				// px wide rect on a 1000 px screen gives width 0.2.
-				rect = component2.GetScreenRect();
-				rect.x = rect.x / (float)Screen.width;
-				rect.y = rect.y / (float)Screen.height;
-				rect.width = rect.width / (float)Screen.width;
-				rect.height = rect.height / (float)Screen.height;
+				rect = guiTexture.GetScreenRect();
+				rect.x = rect.x / Screen.width;
+				rect.y = rect.y / Screen.height;
+				rect.width = rect.width / Screen.width;
+				rect.height = rect.height / Screen.height;
 			}
 			if (this.manualArea)
 			{

@@ -1,4 +1,3 @@
-using com.cytanor.InputManager;
 using UnityEngine;
 
 namespace com.cytanor.InputManager
@@ -35,51 +34,51 @@ namespace com.cytanor.InputManager
 			if (this.guiTexture != null)
 			{
 				this.pixelInset = this.guiTexture.pixelInset;
-				float axis;
+				float axisX;
 				// An axis that GetAxis cannot read counts as 0, so the graphic rests at its centre
 				// offset.
 				try
 				{
-					axis = GInput.GetAxis(this.axisXName);
+					axisX = GInput.GetAxis(this.axisXName);
 				}
 				catch
 				{
-					axis = 0f;
+					axisX = 0f;
 				}
-				float axis2;
+				float axisY;
 				try
 				{
-					axis2 = GInput.GetAxis(this.axisYName);
+					axisY = GInput.GetAxis(this.axisYName);
 				}
 				catch
 				{
-					axis2 = 0f;
+					axisY = 0f;
 				}
 				if (this.clamp)
 				{
-					if (axis < -1f)
+					if (axisX < -1f)
 					{
-						axis = -1f;
+						axisX = -1f;
 					}
-					if (axis > 1f)
+					if (axisX > 1f)
 					{
-						axis = 1f;
+						axisX = 1f;
 					}
-					if (axis2 < -1f)
+					if (axisY < -1f)
 					{
-						axis2 = -1f;
+						axisY = -1f;
 					}
-					if (axis2 > 1f)
+					if (axisY > 1f)
 					{
-						axis2 = 1f;
+						axisY = 1f;
 					}
 				}
 				// With multiplier 16, an axis of 1 gives -48, 0 gives -64 and -1 gives -80. Floor
 				// snaps the result to whole pixels.
-				axis = -64f + this.axisXMultiplier * axis;
-				axis2 = -64f + this.axisYMultiplier * axis2;
-				this.pixelInset.x = Mathf.Floor(axis);
-				this.pixelInset.y = Mathf.Floor(axis2);
+				axisX = -64f + this.axisXMultiplier * axisX;
+				axisY = -64f + this.axisYMultiplier * axisY;
+				this.pixelInset.x = Mathf.Floor(axisX);
+				this.pixelInset.y = Mathf.Floor(axisY);
 				this.guiTexture.pixelInset = this.pixelInset;
 			}
 		}

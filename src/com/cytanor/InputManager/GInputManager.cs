@@ -782,7 +782,7 @@ public class GInputManager : MonoBehaviour
 		return GInput.registerInterface(
 			interfaceName
 			, interfaceInstance
-			, (string)null
+			, null
 		);
 	}
 
