@@ -4,7 +4,7 @@ public class Portazo : MonoBehaviour {
 
 	Animator anim;
 	AudioSource audio;
-	int aa = 1;
+	int playerEntry = 1;
 
 	// Use this for initialization
 	void Start () {
@@ -21,13 +21,13 @@ public class Portazo : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other) {
-		// aa starts at 1 and rises on the first player entry, so the slam, vibration and sound
-		// happen only once.
-		if (other.gameObject.tag == "Player" && aa == 1) {
+		// playerEntry starts at 1 and rises on the first player entry, so the slam, vibration and
+		// sound happen only once.
+		if (other.gameObject.tag == "Player" && playerEntry == 1) {
 			anim.SetTrigger("Player");
 			Handheld.Vibrate();
 			audio.Play();
-			aa = aa + 1;
+			playerEntry = playerEntry + 1;
 			GetComponent<Rigidbody>().isKinematic = false;
 		}
 	}

@@ -16,7 +16,7 @@ public class Share : MonoBehaviour {
 		CallShare (title, string.Empty, content);
 	}
 
-	public static void CallShare (string handline, string subject, string text) {
-		sharePluginClass.CallStatic ("share", handline, subject, text);
+	public static void CallShare (string headline, string subject, string text) {
+		sharePluginClass.CallStatic ("share", headline, subject, text);
 	}
 }
